@@ -15,6 +15,12 @@ namespace XJPowerPoint
         /// Shown in the About box only when no version is stored under "K_VERSION".
         /// </summary>
         private const string curVer = "Beta1";
+
+        public RibbonXJ()
+            : base(Globals.Factory.GetRibbonFactory())
+        {
+            InitializeComponent();
+        }
         #region 事件
         private bool isBtnSync = false;
 

@@ -578,6 +578,30 @@ namespace XJPowerPoint
 
         }
 
+        private void ThisAddIn_Startup(object sender, System.EventArgs e)
+        {
+            curApplication = this.Application;
+            this.Application.AfterNewPresentation += new EApplication_AfterNewPresentationEventHandler(Application_AfterNewPresentation);
+            this.Application.PresentationOpen += new EApplication_PresentationOpenEventHandler(Application_PresentationOpen);
+            this.Application.PresentationBeforeSave += new EApplication_PresentationBeforeSaveEventHandler(Application_PresentationBeforeSave);
+            this.Application.PresentationBeforeClose += new EApplication_PresentationBeforeCloseEventHandler(Application_PresentationBeforeClose);
+            this.Application.PresentationCloseFinal += new EApplication_PresentationCloseFinalEventHandler(Application_PresentationCloseFinal);
+            this.Application.WindowSelectionChange += new EApplication_WindowSelectionChangeEventHandler(Application_WindowSelectionChange);
+            this.Application.PresentationNewSlide += new EApplication_PresentationNewSlideEventHandler(Application_PresentationNewSlide);
+            System.Timers.Timer t = new System.Timers.Timer(5000);
+            t.Elapsed += new System.Timers.ElapsedEventHandler(checkForUpdateApp);
+            t.AutoReset = false;
+            t.Enabled = true;
+            System.Threading.Thread count = new System.Threading.Thread(() =>
+            {
+                string mac = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+                    .Select(n => n.GetPhysicalAddress().ToString()).FirstOrDefault(a => a != "");
+                XJApi.downloadCount(mac ?? "");
+            });
+            count.IsBackground = true;
+            count.Start();
+        }
+
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
         }

@@ -972,9 +972,9 @@ namespace XJPowerPoint
             public string version;
 
         }
-        public static bool getUpdateVersion(out UpdateData ud)
+        public static bool getUpdateVersion(out XJPowerPoint.UpdateData ud)
         {
-            ud = new UpdateData();
+            ud = new XJPowerPoint.UpdateData();
             Dictionary<string, string> apiParams = new Dictionary<string, string>();
 
             // The version is read from settings; the server compares it against its own list.

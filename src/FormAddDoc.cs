@@ -1,0 +1,8 @@
+namespace XJPowerPoint
+{
+    public class FormAddDoc : FormXJBase
+    {
+        public bool isSave;
+        public FormAddDoc() { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace XJPowerPoint
+{
+    public class FormSaveXJ : FormXJBase
+    {
+        public FormSaveXJ() { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace XJPowerPoint
+{
+    public class FormSelEnterprise : FormXJBase
+    {
+        public FormSelEnterprise() { }
+    }
+}

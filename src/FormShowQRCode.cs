@@ -1,0 +1,7 @@
+namespace XJPowerPoint
+{
+    public class FormShowQRCode : FormXJBase
+    {
+        public FormShowQRCode(string qrPath, string recordingPath) { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace XJPowerPoint
+{
+    public class FormXJLibrary : FormXJBase
+    {
+        public FormXJLibrary() { }
+    }
+}
