@@ -79,7 +79,7 @@ namespace XJPowerPoint
         public FormNewMsgBox(string msg, string okText, confirmDelegate ok, confirmDelegate second, string secondText, confirmDelegate close)
             : base(msg, okText, ok, second, secondText, close)
         {
-            labelTitle.Text = "";
+            labelTitle.Visible = false;
             labelMsg.Font = new Font("微软雅黑", 15f, FontStyle.Bold, GraphicsUnit.Pixel);
             if (buttonSecond != null)
             {

@@ -27,6 +27,8 @@ namespace XJPowerPoint
             labelTitle.Font = new Font("微软雅黑", 15f, FontStyle.Bold, GraphicsUnit.Pixel);
             labelTitle.ForeColor = TEXT_COLOR;
             labelTitle.Location = new Point(12, 13);
+            // Mono 的 X11 窗口不能为 0 宽，标题为空时也留 1 像素
+            labelTitle.MinimumSize = new Size(1, 1);
             labelTitle.Text = title;
             buttonClose = new Button();
             buttonClose.BackColor = SystemColors.MenuBar;

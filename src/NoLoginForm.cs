@@ -1,8 +1,14 @@
 namespace XJPowerPoint
 {
-    public class NoLoginForm : FormXJBase
+    /// <summary>
+    /// 需要登录的操作在未登录时弹出的登录框。
+    /// </summary>
+    public class NoLoginForm : LoginForm
     {
-        public string msg;
-        public NoLoginForm(LoginForm.loginDelegate callback) { }
+        public NoLoginForm(loginDelegate callback)
+            : base(callback)
+        {
+            labelTitle.Text = "请先登录";
+        }
     }
 }
