@@ -34,10 +34,9 @@ namespace XJPowerPoint
             linkSite.BackColor = Color.White;
             linkSite.Font = new Font("微软雅黑", 13f, FontStyle.Regular, GraphicsUnit.Pixel);
             linkSite.LinkColor = ORANGE;
-            linkSite.Location = new Point(20, 130);
-            linkSite.Size = new Size(320, 24);
+            linkSite.AutoSize = true;
+            linkSite.Location = new Point(150, 130);
             linkSite.Text = "访问官网";
-            linkSite.TextAlign = ContentAlignment.MiddleCenter;
             linkSite.LinkClicked += new LinkLabelLinkClickedEventHandler(linkSite_LinkClicked);
             Controls.Add(linkSite);
             initFrame("关于", 360, 180);

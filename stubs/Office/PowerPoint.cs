@@ -177,7 +177,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                     }
                     catch (System.Reflection.TargetInvocationException e)
                     {
-                        MessageBox.Show(e.InnerException.ToString(), "PowerPoint: add-in error");
+                        MessageBox.Show(e.InnerException.Message, "PowerPoint: add-in error");
                     }
                 }
             }

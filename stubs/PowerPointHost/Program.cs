@@ -16,7 +16,7 @@ namespace PowerPointHost
             host.Load();
             Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
             {
-                MessageBox.Show(e.Exception.ToString(), "PowerPoint: add-in error");
+                MessageBox.Show(e.Exception.Message, "PowerPoint: add-in error");
             };
             HostWindow window = new HostWindow(app, host);
             if (args.Length > 0)
