@@ -520,6 +520,8 @@ namespace XJPowerPoint
                 OfficeSaver.SaveDocumentProperty("KEY_P", fileName);
                 Pres.SaveAs(fileName, PpSaveAsFileType.ppSaveAsDefault, Microsoft.Office.Core.MsoTriState.msoTriStateMixed);
                 XJInfo.ribbonXJ.RibbonUI.ActivateTab(XJInfo.ribbonXJ.tabLearnSpeak.ControlId.CustomId);
+                mutexWelcome.ReleaseMutex();
+                mutexWelcome.Close();
                 mutexWelcome = null;
             }
             catch (Exception e)
