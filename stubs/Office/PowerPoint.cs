@@ -363,7 +363,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             Slide slide = null;
             foreach (string line in text.Split('\n'))
             {
-                string[] f = line.Trim().Split(' ');
+                string[] f = line.TrimEnd('\r').Split(' ');
                 switch (f[0])
                 {
                     case "P":
