@@ -177,7 +177,7 @@ namespace Microsoft.Office.Interop.PowerPoint
                     }
                     catch (System.Reflection.TargetInvocationException e)
                     {
-                        MessageBox.Show(e.InnerException.ToString(), "PowerPoint: add-in error");
+                        MessageBox.Show(e.InnerException.Message, "PowerPoint: add-in error");
                     }
                 }
             }
@@ -363,7 +363,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             Slide slide = null;
             foreach (string line in text.Split('\n'))
             {
-                string[] f = line.Trim().Split(' ');
+                string[] f = line.TrimEnd('\r').Split(' ');
                 switch (f[0])
                 {
                     case "P":
