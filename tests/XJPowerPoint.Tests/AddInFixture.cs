@@ -99,10 +99,10 @@ namespace XJPowerPoint.Tests
 
         /// <summary>
         /// Waits until a form of type T is shown (on any thread) and runs answer on it, on its
-        /// thread: what a user does in that dialog. The result tells, once the dialog has been
+        /// thread: what a user does in that dialog, once ready says it is. The result tells, once the dialog has been
         /// answered or 30 seconds have passed, whether it was.
         /// </summary>
-        public static Func<bool> Answer<T>(Action<T> answer, string title = null) where T : Form
+        public static Func<bool> Answer<T>(Action<T> answer, string title = null, Func<T, bool> ready = null) where T : Form
         {
             bool answered = false;
             Thread t = new Thread(delegate()
@@ -110,7 +110,7 @@ namespace XJPowerPoint.Tests
                 for (int i = 0; i < 300 && !answered; i++)
                 {
                     T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (title == null || f.Text == title));
-                    if (form != null)
+                    if (form != null && (ready == null || ready(form)))
                     {
                         Thread.Sleep(200);
                         form.Invoke(new MethodInvoker(delegate { answer(form); }));
@@ -156,9 +156,9 @@ namespace XJPowerPoint.Tests
         }
 
         /// <summary>
-        /// Answers Mono's Save As dialog: the file name typed in, then Save (or Cancel when null).
+        /// Answers Mono's file dialog: the file name typed in, then Save or Open (Cancel when null).
         /// </summary>
-        public static Func<bool> AnswerSaveAs(string path)
+        public static Func<bool> AnswerFileDialog(string path, string title = "Save As")
         {
             return Answer<Form>(delegate(Form dialog)
             {
@@ -166,8 +166,8 @@ namespace XJPowerPoint.Tests
                 {
                     All<ComboBox>(dialog).First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 }
-                Press(dialog, path != null ? "Save" : "Cancel");
-            }, "Save As");
+                Press(dialog, path == null ? "Cancel" : title == "Open" ? "Open" : "Save");
+            }, title);
         }
 
         public static void WaitFor(Func<bool> condition, int ms = 5000)

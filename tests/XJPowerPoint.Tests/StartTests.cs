@@ -82,13 +82,13 @@ namespace XJPowerPoint.Tests
             string temporary = pres.FullName;
             string chosen = Path.Combine(f.WorkDir, "kept.pptx");
 
-            Func<bool> answered = AddInFixture.AnswerSaveAs(null);
+            Func<bool> answered = AddInFixture.AnswerFileDialog(null);
             pres.Save();
             Assert.True(answered());
             Assert.Equal(temporary, pres.FullName);
 
             Thread.Sleep(700);
-            answered = AddInFixture.AnswerSaveAs(chosen);
+            answered = AddInFixture.AnswerFileDialog(chosen);
             pres.Save();
             Assert.True(answered());
 

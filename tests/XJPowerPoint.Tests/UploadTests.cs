@@ -74,10 +74,9 @@ namespace XJPowerPoint.Tests
 
             Func<bool> chosen = AddInFixture.Answer<FormUpload>(form =>
             {
-                AddInFixture.WaitFor(() => { Application.DoEvents(); return form.pictureControls.Count == 3; });
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.pictureControls[2], new object[] { EventArgs.Empty });
                 AddInFixture.Press(form, "确定");
-            });
+            }, null, form => form.pictureControls.Count == 3);
             Func<bool> shown = AddInFixture.Answer<FormShowQRCode>(form => form.Close());
             click(f.Ribbon, "saveCurPage");
             Assert.True(chosen());
