@@ -95,6 +95,17 @@ namespace XJPowerPoint
             return label;
         }
 
+        /// <summary>
+        /// 在宿主窗口的线程上模态显示（下载线程等调用时转过去并等待）：Mono 的 X11 界面不能由
+        /// 几个线程同时绘制。
+        /// </summary>
+        public new DialogResult ShowDialog()
+        {
+            DialogResult result = DialogResult.None;
+            Utils.runOnUI(delegate { result = base.ShowDialog(); });
+            return result;
+        }
+
         protected virtual void buttonClose_Click(object sender, EventArgs e)
         {
             Close();

@@ -22,7 +22,7 @@ namespace XJPowerPoint
         /// <summary>
         /// 对话框在宿主窗口的线程上显示（工作线程调用时转过去并等待）。
         /// </summary>
-        private static void runOnUI(MethodInvoker action)
+        internal static void runOnUI(MethodInvoker action)
         {
             Form main = Application.OpenForms.Count > 0 ? Application.OpenForms[0] : null;
             if (main != null && main.InvokeRequired)

@@ -20,6 +20,7 @@ namespace XJPowerPoint.Tests
     /// </summary>
     public class AddInFixture : IDisposable
     {
+        public static readonly string BinDir = Path.GetDirectoryName(typeof(AddInFixture).Assembly.Location);
         public readonly PowerPoint.Application App = new PowerPoint.Application();
         public readonly CourseServer Server;
         public readonly string WorkDir;
@@ -32,7 +33,7 @@ namespace XJPowerPoint.Tests
             WorkDir = Path.Combine(Path.GetTempPath(), "xj-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(WorkDir);
             Environment.CurrentDirectory = WorkDir;
-            Server = new CourseServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "seed.json"));
+            Server = new CourseServer(Path.Combine(BinDir, "seed.json"));
             Server.Start(IProduct.instance().getBaseUrl());
             // The installed version is the server's, so no update question interrupts the tests.
             oldVersion = Setting.Read("K_VERSION");
@@ -58,6 +59,14 @@ namespace XJPowerPoint.Tests
         {
             Setting.Write("K_VERSION", oldVersion);
             Server.Stop();
+        }
+
+        /// <summary>
+        /// Does what the user does in the host's window, on its thread (the one thread that draws).
+        /// </summary>
+        public void OnUI(Action action)
+        {
+            Window.Invoke(new MethodInvoker(delegate { action(); }));
         }
 
         public RibbonXJ Ribbon

@@ -22,9 +22,9 @@ namespace XJPowerPoint.Tests
             f = fixture;
         }
 
-        private static void click(RibbonXJ ribbon, string handler)
+        private void click(string handler)
         {
-            typeof(RibbonXJ).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(ribbon, new object[] { null, null });
+            f.OnUI(() => typeof(RibbonXJ).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(f.Ribbon, new object[] { null, null }));
         }
 
         private static XJInfo onServer(string talkId)
@@ -53,7 +53,7 @@ namespace XJPowerPoint.Tests
         private void createCourse(string title)
         {
             Func<bool> saved = saveCourse(title);
-            f.Ribbon.btnCreate_Click(null, null);
+            click("btnCreate_Click");
             Assert.True(saved());
         }
 
@@ -79,7 +79,7 @@ namespace XJPowerPoint.Tests
                 AddInFixture.Press(form, "选择图片");
                 Assert.True(chosen());
             });
-            f.Ribbon.btnCreate_Click(null, null);
+            click("btnCreate_Click");
             Assert.True(saved());
 
             XJInfo cur = XJInfo.current();
@@ -110,7 +110,7 @@ namespace XJPowerPoint.Tests
 
             string shownTitle = null;
             Func<bool> saved = saveCourse("编辑后", form => shownTitle = AddInFixture.Field<Label>(form, "labelTitle").Text);
-            f.Ribbon.editXJ_Click(null, null);
+            click("editXJ_Click");
             Assert.True(saved());
             Assert.Equal("编辑课程", shownTitle);
             Assert.Equal("编辑后", onServer(talkId).title);
@@ -130,7 +130,7 @@ namespace XJPowerPoint.Tests
                 stayedOpen = form.Visible;
                 form.Close();
             });
-            f.Ribbon.btnCreate_Click(null, null);
+            click("btnCreate_Click");
             Assert.True(tried());
             Assert.True(refused());
             Assert.True(stayedOpen);
@@ -151,7 +151,7 @@ namespace XJPowerPoint.Tests
                 AddInFixture.All<TextBox>(form).Single().Text = "第一页讲稿";
                 AddInFixture.Press(form, "保存");
             });
-            click(f.Ribbon, "btnAdddoc_Click");
+            click("btnAdddoc_Click");
             Assert.True(saved());
 
             Assert.Equal("第一页讲稿", onServer(XJInfo.current().talk_id).content);
@@ -193,7 +193,7 @@ namespace XJPowerPoint.Tests
             string talkId = XJInfo.current().talk_id;
 
             Func<bool> noDesktop = AddInFixture.Answer<FormMsgBox>(box => AddInFixture.Press(box, "确定"));
-            click(f.Ribbon, "buttonCreateDoc_Click");
+            click("buttonCreateDoc_Click");
             Assert.True(noDesktop());
             string copy = Directory.GetFiles(".").Select(Path.GetFileName).Single(n => n.StartsWith(IProduct.instance().createPPTDir() + "\\") && n.EndsWith(original.Name));
             Assert.Equal("", OfficeSaver.ReadDocumentProperty(original, XJInfo.PRESENTTATION_KEY_NEW));
@@ -204,7 +204,8 @@ namespace XJPowerPoint.Tests
                 title = AddInFixture.Field<Label>(form, "labelTitle").Text;
                 form.Close();
             });
-            PowerPoint.Presentation opened = f.App.Presentations.Open(copy);
+            PowerPoint.Presentation opened = null;
+            f.OnUI(() => opened = f.App.Presentations.Open(copy));
             Assert.True(asked());
 
             Assert.Equal("创建课程", title);

@@ -39,7 +39,7 @@ namespace XJPowerPoint.Tests
                 Control row = AddInFixture.All<Label>(form).Single(l => l.Text == enterprise).Parent;
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(row, new object[] { EventArgs.Empty });
             });
-            typeof(RibbonXJ).GetMethod("login_btn", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Ribbon, new object[] { null, null });
+            f.OnUI(() => typeof(RibbonXJ).GetMethod("login_btn", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f.Ribbon, new object[] { null, null }));
             Assert.True(loggedIn());
             Assert.True(chosen());
         }

@@ -63,7 +63,7 @@ namespace XJPowerPoint.Tests
             string template = IProduct.instance().appDir() + "xjNewDoucument.pptx";
             File.WriteAllText(template, "");
             Directory.CreateDirectory(IProduct.instance().resDir());
-            File.Copy(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Resources", "welcome1.png"), IProduct.instance().resDir() + "\\welcome1.png", true);
+            File.Copy(Path.Combine(AddInFixture.BinDir, "Resources", "welcome1.png"), IProduct.instance().resDir() + "\\welcome1.png", true);
 
             PowerPoint.Presentation pres = f.App.Presentations.Open(template);
 
@@ -83,13 +83,13 @@ namespace XJPowerPoint.Tests
             string chosen = Path.Combine(f.WorkDir, "kept.pptx");
 
             Func<bool> answered = AddInFixture.AnswerFileDialog(null);
-            pres.Save();
+            f.OnUI(pres.Save);
             Assert.True(answered());
             Assert.Equal(temporary, pres.FullName);
 
             Thread.Sleep(700);
             answered = AddInFixture.AnswerFileDialog(chosen);
-            pres.Save();
+            f.OnUI(pres.Save);
             Assert.True(answered());
 
             AddInFixture.WaitFor(() => File.Exists(chosen) && !File.Exists(temporary));
@@ -103,13 +103,13 @@ namespace XJPowerPoint.Tests
             string temporary = pres.FullName;
 
             Func<bool> answered = AddInFixture.Answer<FormNewMsgBox>(box => AddInFixture.Press(box, null));
-            pres.Close();
+            f.OnUI(pres.Close);
             Assert.True(answered());
             Assert.Contains(pres, f.App.Presentations.Cast<PowerPoint.Presentation>());
 
             Thread.Sleep(700);
             answered = AddInFixture.Answer<FormNewMsgBox>(box => AddInFixture.Press(box, "不保存"));
-            pres.Close();
+            f.OnUI(pres.Close);
             Assert.True(answered());
             Assert.DoesNotContain(pres, f.App.Presentations.Cast<PowerPoint.Presentation>());
             AddInFixture.WaitFor(() => !File.Exists(temporary));

@@ -42,7 +42,7 @@ namespace XJPowerPoint.Tests
 
             string packet = Utils.getUpgradePacket();
             Assert.StartsWith(IProduct.instance().appDir(), packet);
-            Assert.Equal(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "setup-2.0.0.msi")), File.ReadAllBytes(packet));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AddInFixture.BinDir, "setup-2.0.0.msi")), File.ReadAllBytes(packet));
             Assert.Equal(Setting.Read("K_VERSION_NEW_MD5"), Utils.getMD5Hash(packet));
 
             Setting.Write("K_VERSION", "2.0.0");

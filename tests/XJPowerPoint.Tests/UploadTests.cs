@@ -54,9 +54,9 @@ namespace XJPowerPoint.Tests
             return pres;
         }
 
-        private static void click(RibbonXJ ribbon, string handler)
+        private void click(string handler)
         {
-            typeof(RibbonXJ).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(ribbon, new object[] { null, null });
+            f.OnUI(() => typeof(RibbonXJ).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(f.Ribbon, new object[] { null, null }));
         }
 
         private static List<string> serverImages(string talkId)
@@ -78,7 +78,7 @@ namespace XJPowerPoint.Tests
                 AddInFixture.Press(form, "确定");
             }, null, form => form.pictureControls.Count == 3);
             Func<bool> shown = AddInFixture.Answer<FormShowQRCode>(form => form.Close());
-            click(f.Ribbon, "saveCurPage");
+            click("saveCurPage");
             Assert.True(chosen());
             Assert.True(shown());
 
@@ -105,7 +105,7 @@ namespace XJPowerPoint.Tests
                 qr = AddInFixture.All<PictureBox>(form).Select(p => p.Image).FirstOrDefault(i => i != null);
                 form.Close();
             });
-            click(f.Ribbon, "btnRecord_Click");
+            click("btnRecord_Click");
             Assert.True(direct());
             Assert.True(shown());
             Assert.NotNull(qr);
