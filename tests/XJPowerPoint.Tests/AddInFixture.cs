@@ -25,7 +25,6 @@ namespace XJPowerPoint.Tests
         public readonly CourseServer Server;
         public readonly string WorkDir;
         public HostWindow Window;
-        private readonly string oldVersion;
         private int fileCount;
 
         public AddInFixture()
@@ -35,11 +34,6 @@ namespace XJPowerPoint.Tests
             Environment.CurrentDirectory = WorkDir;
             Server = new CourseServer(Path.Combine(BinDir, "seed.json"));
             Server.Start(IProduct.instance().getBaseUrl());
-            // The installed version is the server's, so no update question interrupts the tests.
-            oldVersion = Setting.Read("K_VERSION");
-            UpdateData ud;
-            XJApi.getUpdateVersion(out ud);
-            Setting.Write("K_VERSION", ud.version);
             AddInHost host = new AddInHost(App);
             host.Load();
             ManualResetEvent shown = new ManualResetEvent(false);
@@ -53,11 +47,18 @@ namespace XJPowerPoint.Tests
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
             shown.WaitOne();
+            // Whoever runs the tests may not have the server's version installed: the update
+            // question then comes at once, and is declined.
+            if (Utils.hasNewVersion())
+            {
+                Func<bool> declined = Answer<FormNewMsgBox>(box => Field<Button>(box, "buttonSecond").PerformClick());
+                OnUI(() => Globals.ThisAddIn.checkForUpdateApp(null, null));
+                Assert.True(declined());
+            }
         }
 
         public void Dispose()
         {
-            Setting.Write("K_VERSION", oldVersion);
             Server.Stop();
         }
 
