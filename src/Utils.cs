@@ -38,17 +38,14 @@ namespace XJPowerPoint
         /// <summary>
         /// 模态显示，关闭后在调用线程执行所按按钮的动作，再返回。
         /// </summary>
-        private static void showModal(Func<FormMsgBox> create)
+        private static void showModal(FormMsgBox form)
         {
-            FormMsgBox.confirmDelegate chosen = null;
-            runOnUI(delegate
+            FormMsgBox.confirmDelegate chosen;
+            using (form)
             {
-                using (FormMsgBox form = create())
-                {
-                    form.ShowDialog();
-                    chosen = form.chosen;
-                }
-            });
+                form.ShowDialog();
+                chosen = form.chosen;
+            }
             if (chosen != null)
             {
                 chosen();
@@ -62,12 +59,12 @@ namespace XJPowerPoint
 
         public static void showMsgBox(string msg, string okText, FormMsgBox.confirmDelegate ok, FormMsgBox.confirmDelegate second, string secondText, FormMsgBox.confirmDelegate close)
         {
-            showModal(() => new FormMsgBox(msg, okText, ok, second, secondText, close));
+            showModal(new FormMsgBox(msg, okText, ok, second, secondText, close));
         }
 
         public static void showNewMsgBox(string msg, string okText, FormNewMsgBox.confirmDelegate ok, FormNewMsgBox.confirmDelegate second, string secondText, FormNewMsgBox.confirmDelegate close)
         {
-            showModal(() => new FormNewMsgBox(msg, okText, ok, second, secondText, close));
+            showModal(new FormNewMsgBox(msg, okText, ok, second, secondText, close));
         }
 
         /// <summary>
@@ -88,14 +85,11 @@ namespace XJPowerPoint
 
         public static void showAboutXJBox(string version, Func<bool> first, Func<bool> second, bool last)
         {
-            runOnUI(delegate
+            using (FormAbout form = new FormAbout(version, first, second))
             {
-                using (FormAbout form = new FormAbout(version, first, second))
-                {
-                    form.TopMost = last;
-                    form.ShowDialog();
-                }
-            });
+                form.TopMost = last;
+                form.ShowDialog();
+            }
         }
         #endregion
 

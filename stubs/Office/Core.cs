@@ -59,10 +59,6 @@ namespace Microsoft.Office.Core
         {
             get
             {
-                if (index is int)
-                {
-                    return items[(int)index - 1];
-                }
                 foreach (DocumentProperty p in items)
                 {
                     if (string.Compare(p.Name, index.ToString(), true) == 0)
@@ -72,11 +68,6 @@ namespace Microsoft.Office.Core
                 }
                 throw new System.ArgumentException("Invalid property name: " + index);
             }
-        }
-
-        public int Count
-        {
-            get { return items.Count; }
         }
 
         public DocumentProperty Add(string Name, bool LinkToContent, object Type, object Value, object LinkSource)

@@ -532,11 +532,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             }
         }
 
-        public int Count
-        {
-            get { return items.Count; }
-        }
-
         public void Add(string Name, string Value)
         {
             items[Name] = Value;

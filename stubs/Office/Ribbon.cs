@@ -86,7 +86,6 @@ namespace Microsoft.Office.Tools.Ribbon
     public abstract class RibbonComponent
     {
         public string Name { get; set; }
-        public object Tag { get; set; }
         public void SuspendLayout() { }
         public void ResumeLayout(bool performLayout) { }
         public void PerformLayout() { }
@@ -150,7 +149,6 @@ namespace Microsoft.Office.Tools.Ribbon
             Items = new List<RibbonControl>();
         }
 
-        public string Label { get; set; }
         public IList<RibbonControl> Items { get; private set; }
     }
 

@@ -12,10 +12,7 @@ namespace Microsoft.VisualStudio.Tools.Applications.Runtime
     {
         public StartupObjectAttribute(int index)
         {
-            Index = index;
         }
-
-        public int Index { get; private set; }
     }
 
     /// <summary>

@@ -221,6 +221,7 @@ namespace PowerPointHost
 
         private void RefreshView()
         {
+            int selected = slideList.SelectedIndices.Count > 0 ? slideList.SelectedIndices[0] : 0;
             refreshing = true;
             PowerPoint.Presentation pres = Active();
             presentationList.Items.Clear();
@@ -248,7 +249,7 @@ namespace PowerPointHost
             if (slideList.Items.Count > 0)
             {
                 refreshing = true;
-                slideList.Items[0].Selected = true;
+                slideList.Items[Math.Min(selected, slideList.Items.Count - 1)].Selected = true;
                 refreshing = false;
             }
             ShowPreview();
