@@ -149,33 +149,44 @@ namespace XJPowerPoint
 			{
 				System.Threading.Thread.Sleep(500);
 			}
-			int i = 0;
-			while (i < uploadDatas.imgInfos.Count)
+			// Closing the form destroys its handle, and Invoke then throws: the remaining thumbnails
+			// are not loaded.
+			try
 			{
-				// Clear every flag first; setPicture then re-selects only slides without an
-				// imageID, so new slides start selected.
-				uploadDatas.imgInfos[i].isUpload = false;
-				ImageInfo imageInfo = uploadDatas.imgInfos[i];
-				// The file name is appended directly, so imgPath must end with a path separator.
-				string imagePath = uploadDatas.imgPath + string.Format("page_ppt{0}.png", i);
-				// Invoke blocks until the delegate has run, so the captured i still holds this
-				// slide's index. With an asynchronous post, i could already be incremented.
+				int i = 0;
+				while (i < uploadDatas.imgInfos.Count)
+				{
+					// Clear every flag first; setPicture then re-selects only slides without an
+					// imageID, so new slides start selected.
+					uploadDatas.imgInfos[i].isUpload = false;
+					ImageInfo imageInfo = uploadDatas.imgInfos[i];
+					// The file name is appended directly, so imgPath must end with a path separator.
+					string imagePath = uploadDatas.imgPath + string.Format("page_ppt{0}.png", i);
+					// Invoke blocks until the delegate has run, so the captured i still holds this
+					// slide's index. With an asynchronous post, i could already be incremented.
+					base.Invoke(new MethodInvoker(delegate
+					{
+						try
+						{
+							((Microsoft.Office.Interop.PowerPoint._Slide)imageInfo.slide).Export(imagePath, "png", System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height);
+							this.setPicture(imagePath, i);
+						}
+						catch (System.Exception ex)
+						{
+							Utils.showMsgBoxRead(ex.Message);
+						}
+					}));
+					i++;
+				}
 				base.Invoke(new MethodInvoker(delegate
 				{
-					try
-					{
-						((Microsoft.Office.Interop.PowerPoint._Slide)imageInfo.slide).Export(imagePath, "png", System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height);
-						this.setPicture(imagePath, i);
-					}
-					catch (System.Exception ex)
-					{
-						Utils.showMsgBoxRead(ex.Message);
-					}
+					this.panelLoading.Hide();
+					this.refreshCheckBoxState();
 				}));
-				i++;
 			}
-			this.panelLoading.Hide();
-			this.refreshCheckBoxState();
+			catch (System.InvalidOperationException)
+			{
+			}
 		}
 		private void pBox_MouseHover(object sender, System.EventArgs e)
 		{

@@ -46,7 +46,7 @@ namespace XJPowerPoint
                     }
                     else
                     {
-                        return ReadLongDocumrnt(pro.Value.ToString(), propertyName);
+                        return ReadLongDocumrnt(presentation, pro.Value.ToString(), propertyName);
                     }
                 }
             }
@@ -54,7 +54,7 @@ namespace XJPowerPoint
             return null;
         }
 
-        private static string ReadLongDocumrnt(string value, string propertyName)
+        private static string ReadLongDocumrnt(Presentation presentation, string value, string propertyName)
         {
             if (!value.StartsWith(LONG_PROPERTYE_FLAG))
             {
@@ -70,8 +70,8 @@ namespace XJPowerPoint
             for (int i = 0; i < int.Parse(value); i++)
             {
                 // Chunk names match those written by SaveLongDocument, since names are compared
-                // upper-cased.
-                result += ReadDocumentProperty(propertyName + string.Format("_s{0}", i));
+                // upper-cased. The chunks are read from the same presentation as the header.
+                result += ReadDocumentProperty(presentation, propertyName + string.Format("_s{0}", i));
             }
             return result;
         }

@@ -530,7 +530,7 @@ namespace XJPowerPoint
                 // image stays.
                 try
                 {
-                    menuLogin.Image = System.Drawing.Image.FromFile(imagePath);
+                    menuLogin.Image = System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes(imagePath)));
                 }
                 catch
                 {
@@ -702,7 +702,7 @@ namespace XJPowerPoint
             {
                 if (!Utils.isEmpty(xjInfo.localCover) && File.Exists(xjInfo.localCover))
                 {
-                    menuCreateXJ.Image = System.Drawing.Image.FromFile(xjInfo.localCover);
+                    menuCreateXJ.Image = System.Drawing.Image.FromStream(new MemoryStream(File.ReadAllBytes(xjInfo.localCover)));
                 }
             }
                 btnCreate.Visible = false;
@@ -1104,7 +1104,7 @@ namespace XJPowerPoint
                 Microsoft.Office.Interop.PowerPoint.Application application = ThisAddIn.curApp();
                 // The timestamp prefix keeps repeated copies of the same deck from sharing a file
                 // name.
-                String path = IProduct.instance().createPPTDir() + "\\" + DateTime.Now.ToString("yyyyMMddhhmmss") + application.ActivePresentation.Name;
+                String path = IProduct.instance().createPPTDir() + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + application.ActivePresentation.Name;
                 String key_oldP = OfficeSaver.ReadDocumentProperty("KEY_P");
                 OfficeSaver.SaveDocumentProperty("KEY_P", path);
                 OfficeSaver.SaveDocumentProperty("KEY_NEW", "1");

@@ -287,7 +287,12 @@ namespace XJPowerPoint
             }
             catch (Exception e1)
             {
-                
+                // Saving failed: the presentation keeps its file and stays open.
+                presNeedDelete = null;
+                Setting.WriteGlobal("K_P_NEED_DELETE", "");
+                presentClosing = false;
+                setSavedEvent();
+                Utils.showMsgBoxRead(e1.Message);
             }
         }
         public bool savePresent(Microsoft.Office.Interop.PowerPoint.Presentation Pres,bool closing=false,bool needTimer=true)
@@ -460,6 +465,7 @@ namespace XJPowerPoint
             }
             catch (Exception ex)
             {
+                presentClosing = false;
             }
         }
 
@@ -516,7 +522,7 @@ namespace XJPowerPoint
                     System.Threading.Monitor.Exit(lockClose);
                 }
                 XJInfo.refresh();
-                string fileName = IProduct.instance().createPPTDir() + "\\" + DateTime.Now.ToString("yyyyMMddhhmmss") + Pres.Name;
+                string fileName = IProduct.instance().createPPTDir() + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + Pres.Name;
                 OfficeSaver.SaveDocumentProperty("KEY_P", fileName);
                 Pres.SaveAs(fileName, PpSaveAsFileType.ppSaveAsDefault, Microsoft.Office.Core.MsoTriState.msoTriStateMixed);
                 XJInfo.ribbonXJ.RibbonUI.ActivateTab(XJInfo.ribbonXJ.tabLearnSpeak.ControlId.CustomId);
@@ -535,7 +541,7 @@ namespace XJPowerPoint
         {
             if (Pres.FullName.LastIndexOf(IProduct.instance().appDir() + "xjNewDoucument.pptx") >= 0)
             {                    
-                String fileName = IProduct.instance().createPPTDir() + "\\" + DateTime.Now.ToString("yyyyMMddhhmmss") + Pres.Name;
+                String fileName = IProduct.instance().createPPTDir() + "\\" + DateTime.Now.ToString("yyyyMMddHHmmss") + Pres.Name;
                 OfficeSaver.SaveDocumentProperty("KEY_P", fileName);
                 Pres.SaveAs(fileName, PpSaveAsFileType.ppSaveAsDefault, Microsoft.Office.Core.MsoTriState.msoTriStateMixed);
                 if (Pres.Slides.Count == 0)

@@ -71,18 +71,18 @@ namespace XJPowerPoint
                 return mLoginInfo;
             }
             // Cached records read and write keys built from the old account's ids. Pending ones
-            // are saved before the cache is cleared, and refresh then reloads them under the new
-            // account.
+            // are saved under the old account before it is replaced and the cache is cleared;
+            // refresh then reloads them under the new account.
             set
             {
-                mLoginInfo = value;
-                XJApi.LoginData.add(mLoginInfo);
                 foreach (KeyValuePair<string, XJInfo> kv in xjInfos)
                 {
                     if (kv.Value.needSaveLocal) {
                         kv.Value.save();
                     }
                 }
+                mLoginInfo = value;
+                XJApi.LoginData.add(mLoginInfo);
                 xjInfos.Clear();
             }
         }
@@ -137,7 +137,8 @@ namespace XJPowerPoint
             if (Pres==null) {
                 return;
             }
-            xjInfos.Remove(Pres.FullName);
+            string mPath = OfficeSaver.ReadDocumentProperty(Pres, PRESENTTATION_KEY);
+            xjInfos.Remove(Utils.isEmpty(mPath) ? Pres.FullName : mPath);
         }
 
         public static int getDownloading() {
@@ -165,7 +166,7 @@ namespace XJPowerPoint
                 presentation = ThisAddIn.curApp().ActivePresentation;
             }
             // Records are keyed by the KEY_P document property when the file has one, otherwise by
-            // the full path. get and remove use the full path only.
+            // the full path. remove uses the same key; get uses the full path only.
             string mPath = OfficeSaver.ReadDocumentProperty(presentation, PRESENTTATION_KEY);
             if (null == mPath || mPath=="") {
                 mPath = presentation.FullName;
@@ -337,7 +338,7 @@ namespace XJPowerPoint
             PowerPoint.Presentation pres = ThisAddIn.curApp().ActivePresentation;
             if (pres.SlideShowSettings.NamedSlideShows.Count>0) {
                 // 对于已经打开的PPT 如果新建图片 有些图片会查找不到，用下面的方法可以绕开这个问题
-                PowerPoint.NamedSlideShow show = pres.SlideShowSettings.NamedSlideShows[0];
+                PowerPoint.NamedSlideShow show = pres.SlideShowSettings.NamedSlideShows[1];
                 int index = 0;
                 for (int i = 0; i < show.SlideIDs.Count; i++)
                 {
@@ -367,7 +368,7 @@ namespace XJPowerPoint
             {
                 Monitor.Enter(obj = ImageInfo.lockClear,ref lockTaken);
                 imageInfos.Sort(delegate(ImageInfo im1, ImageInfo im2) {
-                    return im1.slide.SlideIndex < im2.slide.SlideIndex ? -1:1;
+                    return im1.slide.SlideIndex.CompareTo(im2.slide.SlideIndex);
                 });
             }
             finally {

@@ -83,6 +83,25 @@ namespace XJPowerPoint.Tests
         }
 
         [Fact]
+        public void SwitchingAccountsSavesPendingChangesUnderTheOldAccount()
+        {
+            f.OpenNew();
+            f.Login();
+            XJInfo cur = XJInfo.current();
+            cur.title = "旧账号的课程";
+            Assert.True(XJApi.saveXJInfo(cur, false));
+            cur.save();
+            cur.title = "未保存的标题";
+            cur.needSaveLocal = true;
+
+            f.Login("13800000002");
+
+            Assert.Equal("未保存的标题", OfficeSaver.ReadDocumentProperty("title1"));
+            Assert.Null(OfficeSaver.ReadDocumentProperty("talk_id2"));
+            Assert.False(XJInfo.current().isCreateXJ());
+        }
+
+        [Fact]
         public void WrongPasswordIsRefusedWithTheServersMessage()
         {
             f.OpenNew();

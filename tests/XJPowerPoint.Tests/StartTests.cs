@@ -55,6 +55,9 @@ namespace XJPowerPoint.Tests
             Assert.Null(OfficeSaver.ReadDocumentProperty("missing"));
             Assert.Equal("43", OfficeSaver.ReadSliceData(pres.Slides[1], "imageID1"));
             Assert.Equal("", OfficeSaver.ReadSliceData(pres.Slides[1], "missing"));
+
+            f.OpenNew();
+            Assert.Equal(longValue + "2", OfficeSaver.ReadDocumentProperty(pres, "intro"));
         }
 
         [Fact]
@@ -127,6 +130,17 @@ namespace XJPowerPoint.Tests
             pres.Close();
 
             Assert.Null(XJInfo.get(name));
+
+            pres = f.App.Presentations.Add();
+            string key = pres.FullName;
+            XJInfo.refresh();
+            Assert.Same(XJInfo.current(), XJInfo.get(key));
+            Func<bool> answered = AddInFixture.AnswerFileDialog(Path.Combine(f.WorkDir, "renamed.pptx"));
+            f.OnUI(pres.Save);
+            Assert.True(answered());
+            AddInFixture.WaitFor(() => pres.FullName != key);
+            f.OnUI(pres.Close);
+            Assert.Null(XJInfo.get(key));
         }
     }
 }

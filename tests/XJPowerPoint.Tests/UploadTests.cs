@@ -72,14 +72,20 @@ namespace XJPowerPoint.Tests
             PowerPoint.Presentation pres = course(3, "上传测试");
             string talkId = XJInfo.current().talk_id;
 
+            // As .NET does under a debugger: a control touched from another thread than its own throws.
+            Control.CheckForIllegalCrossThreadCalls = true;
+            bool allChosen = false;
             Func<bool> chosen = AddInFixture.Answer<FormUpload>(form =>
             {
+                allChosen = AddInFixture.Field<CheckBox>(form, "checkBox").Checked;
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form.pictureControls[2], new object[] { EventArgs.Empty });
                 AddInFixture.Press(form, "确定");
-            }, null, form => form.pictureControls.Count == 3);
+            }, null, form => form.pictureControls.Count == 3 && !AddInFixture.Field<Panel>(form, "panelLoading").Visible);
             Func<bool> shown = AddInFixture.Answer<FormShowQRCode>(form => form.Close());
             click("saveCurPage");
             Assert.True(chosen());
+            Control.CheckForIllegalCrossThreadCalls = false;
+            Assert.True(allChosen);
             Assert.True(shown());
 
             List<ImageInfo> pages = XJInfo.current().getImageInfos();
