@@ -252,6 +252,8 @@ namespace XJPowerPoint
             }
             catch (Exception)
             {
+                // The caller reports the failure and stops its action.
+                throw;
             }
             finally
             {
