@@ -186,12 +186,8 @@ namespace XJPowerPoint
 
         public static void refresh()
         {
-            object obj4 = new object();
-            bool lockTaken = false;
-            object obj = null;
-            try
+            lock (new object())
             {
-                Monitor.Enter(obj = obj4,ref lockTaken);
                 String Pres = OfficeSaver.ReadDocumentProperty(PRESENTTATION_KEY);
                 if (null == Pres || Pres == "")
                 {
@@ -249,15 +245,6 @@ namespace XJPowerPoint
                 xjf.load();
                 xjInfos.Add(Pres, xjf);
                 XJInfo.curXjinfo = xjf;
-            }
-            catch (Exception)
-            {
-                // The caller reports the failure and stops its action.
-                throw;
-            }
-            finally
-            {
-                if (lockTaken) Monitor.Exit(obj);
             }
         }
 
@@ -364,17 +351,11 @@ namespace XJPowerPoint
 
         public void sortImage()
         {
-            bool lockTaken = false;
-            object obj = null;
-            try
+            lock (ImageInfo.lockClear)
             {
-                Monitor.Enter(obj = ImageInfo.lockClear,ref lockTaken);
                 imageInfos.Sort(delegate(ImageInfo im1, ImageInfo im2) {
                     return im1.slide.SlideIndex.CompareTo(im2.slide.SlideIndex);
                 });
-            }
-            finally {
-                if (lockTaken) Monitor.Exit(obj);
             }
         }
 
@@ -624,13 +605,10 @@ namespace XJPowerPoint
 
         private void loadImages(List<ImageInfo> imageInfosServer = null)
         {
-            bool lockTaken = false;
-            object obj = null;
-            try
+            // This uses the same lock as sortImage, so the list is never sorted while it is
+            // being rebuilt.
+            lock (ImageInfo.lockClear)
             {
-                // This uses the same lock as sortImage, so the list is never sorted while it is
-                // being rebuilt.
-                Monitor.Enter(obj = ImageInfo.lockClear, ref lockTaken);
                 imageInfos.Clear();
                 PowerPoint.Presentation pres = ThisAddIn.curApp().ActivePresentation;
 
@@ -659,9 +637,6 @@ namespace XJPowerPoint
                     }
                     imageInfos.Add(xj);
                 }
-            }
-            finally {
-                if (lockTaken) Monitor.Exit(obj);
             }
         }
 
