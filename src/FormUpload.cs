@@ -321,8 +321,7 @@ namespace XJPowerPoint
 						System.Windows.Forms.Control.ControlCollection controls = panel.Controls;
 						for (int i = 0; i < controls.Count; i++)
 						{
-							System.Windows.Forms.Control control2 = controls[i];
-							this.disposeControls(control2);
+							this.disposeControls(controls[i]);
 						}
 					}
 				}

@@ -47,8 +47,7 @@ namespace XJPowerPoint
                 {
                     return true;
                 }
-                Boolean result = true;
-                return result;
+                return true;
             }
         }
 

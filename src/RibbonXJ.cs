@@ -255,7 +255,6 @@ namespace XJPowerPoint
                 {
                     isGif = imageInfo.slide.TimeLine.MainSequence.Count == 0 ? false : true;
                 }));
-                MethodInvoker showImageSetp2 = null;
                 if (isGif && IProduct.instance().useGIF())
                 {
                     // The GIF export replaces imagePath with its own output file.
@@ -265,10 +264,10 @@ namespace XJPowerPoint
                 {
                     if (!isBtnSync)
                     {
-                        data.fp.Invoke(showImageSetp2 = delegate()
+                        data.fp.Invoke(new MethodInvoker(delegate()
                         {
                             imageInfo.slide.Export(imagePath, "png", Screen.PrimaryScreen.Bounds.Width, Screen.PrimaryScreen.Bounds.Height);
-                        });
+                        }));
                     }
                 }
                 // 生成图片
@@ -820,7 +819,6 @@ namespace XJPowerPoint
             UploadDatas uploadDatas = new UploadDatas();
             Microsoft.Office.Interop.PowerPoint.Application application = ThisAddIn.curApp();
             string pptDoc = application.ActivePresentation.FullName;
-            int pos = pptDoc.LastIndexOf(@"\");
 
             Utils.deleteDirectory(@"C:\Users\Public\Documents\temp_ppt");
             uploadDatas.delePath = Utils.createDirectory(@"C:\Users\Public\Documents\temp_ppt", @"C:\Users\Public\Documents\temp_ppt");

@@ -151,8 +151,7 @@ namespace XJPowerPoint
             if (hasChecked)
                 return;
             hasChecked = true;
-            bool b = Utils.hasNewVersion();
-            if (b)
+            if (Utils.hasNewVersion())
             {
                 string md5_2 = XJPowerPoint.Setting.Read("K_VERSION_NEW_MD5");
                 string file = Utils.getUpgradePacket();
