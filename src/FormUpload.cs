@@ -168,7 +168,7 @@ namespace XJPowerPoint
 					{
 						try
 						{
-							((Microsoft.Office.Interop.PowerPoint._Slide)imageInfo.slide).Export(imagePath, "png", System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height);
+							imageInfo.slide.Export(imagePath, "png", System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width, System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height);
 							this.setPicture(imagePath, i);
 						}
 						catch (System.Exception ex)

@@ -120,7 +120,7 @@ namespace XJPowerPoint
             int total = value.Length;
             // Number of 250-character chunks, rounded up. Example: 600 characters give 3 chunks of
             // 250, 250 and 100, stored as NAME_S0 to NAME_S2.
-            int count = (int)Math.Ceiling(Convert.ToDouble(total / (double)SPLITPOINT));
+            int count = (int)Math.Ceiling(total / (double)SPLITPOINT);
             // The header holds the flag plus the chunk count, e.g. the flag followed by "3". It is
             // short enough to be stored directly rather than chunked again.
             SaveDocumentProperty(propertyName, LONG_PROPERTYE_FLAG + count.ToString());

@@ -438,15 +438,10 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public interface _Slide
-    {
-        void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0);
-    }
-
     /// <summary>
     /// A slide of 720 x 540 points holding pictures; no text, animations or other shapes.
     /// </summary>
-    public class Slide : _Slide
+    public class Slide
     {
         public const float SlideWidth = 720;
         public const float SlideHeight = 540;
