@@ -94,16 +94,16 @@ namespace XJPowerPoint
 			ImageInfo imageInfo = this.imgDatas.imgInfos[index];
 			this.isHover = false;
 			System.Windows.Forms.Panel panel = new System.Windows.Forms.Panel();
-			panel.Location = new System.Drawing.Point(24, 0);
+			panel.Location = new System.Drawing.Point(LEVEL_INTERVAL, 0);
 			// The panel is the thumbnail plus the 4-pixel border margin on each side: 140+8 by
 			// 105+8.
-			panel.Size = new System.Drawing.Size(148, 113);
+			panel.Size = new System.Drawing.Size(IMG_WIDTH + 2 * BORDER_INTERVAL, IMG_HEIGHT + 2 * BORDER_INTERVAL);
 			panel.Paint += new System.Windows.Forms.PaintEventHandler(this.panel_paint_normal);
 			this.panelControls.Add(panel);
 			System.Windows.Forms.PictureBox pictureBox = new System.Windows.Forms.PictureBox();
 			pictureBox.Tag = index;
-			pictureBox.Location = new System.Drawing.Point(4, 4);
-			pictureBox.Size = new System.Drawing.Size(140, 105);
+			pictureBox.Location = new System.Drawing.Point(BORDER_INTERVAL, BORDER_INTERVAL);
+			pictureBox.Size = new System.Drawing.Size(IMG_WIDTH, IMG_HEIGHT);
 			// Image.FromFile keeps the file open until the image is disposed; disposeControls
 			// releases it.
 			pictureBox.BackgroundImage = System.Drawing.Image.FromFile(imagePath);
@@ -129,7 +129,7 @@ namespace XJPowerPoint
 			label.ForeColor = System.Drawing.Color.FromArgb(102, 102, 102);
 			System.Windows.Forms.Panel panel2 = new System.Windows.Forms.Panel();
 			// Room for the page label: 113 + 12 + 6 = 131 high, and 148 + 24 = 172 wide.
-			panel2.Size = new System.Drawing.Size(panel.Size.Width + 24, panel.Size.Height + label.Height + 6);
+			panel2.Size = new System.Drawing.Size(panel.Size.Width + LEVEL_INTERVAL, panel.Size.Height + label.Height + 6);
 			panel2.Controls.Add(panel);
 			panel2.Controls.Add(label);
 			this.flowLayoutPictures.Controls.Add(panel2);

@@ -25,8 +25,8 @@ namespace XJPowerPoint
                 // uncategorized, anything else empty.
                 if (!Utils.isEmpty(mclass_name)) return mclass_name;
 
-                if (class_id == "-2") return "编辑中";
-                else if (class_id == "0") return "未分类";
+                if (class_id == XJInfo.CLASS_TYPE_EDITING) return XJInfo.CLASS_TYPE_EDITING_NAME;
+                else if (class_id == XJInfo.CLASS_TYPE_NOT_CLASS) return XJInfo.CLASS_TYPE_NOT_CLASS_NAME;
                 else return "";
             }
             set

@@ -669,8 +669,8 @@ namespace XJPowerPoint
             JArray array = JArray.Parse(r["data"].ToString());
             // These two fixed entries are added before the server's classes, so a server class_id
             // of "-2" or "0" would make Add throw.
-            classes.Add("-2", "编辑中");  
-            classes.Add("0", "未分类");     
+            classes.Add(XJInfo.CLASS_TYPE_EDITING, XJInfo.CLASS_TYPE_EDITING_NAME);
+            classes.Add(XJInfo.CLASS_TYPE_NOT_CLASS, XJInfo.CLASS_TYPE_NOT_CLASS_NAME);
             for (int i = 0; i < array.Count; i++)
             {
                 r = JObject.Parse(array[i].ToString());
