@@ -127,12 +127,12 @@ namespace XJPowerPoint
 			label.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			label.Font = new System.Drawing.Font("微软雅黑", 8f);
 			label.ForeColor = System.Drawing.Color.FromArgb(102, 102, 102);
-			System.Windows.Forms.Panel panel2 = new System.Windows.Forms.Panel();
+			System.Windows.Forms.Panel panelPage = new System.Windows.Forms.Panel();
 			// Room for the page label: 113 + 12 + 6 = 131 high, and 148 + 24 = 172 wide.
-			panel2.Size = new System.Drawing.Size(panel.Size.Width + LEVEL_INTERVAL, panel.Size.Height + label.Height + 6);
-			panel2.Controls.Add(panel);
-			panel2.Controls.Add(label);
-			this.flowLayoutPictures.Controls.Add(panel2);
+			panelPage.Size = new System.Drawing.Size(panel.Size.Width + LEVEL_INTERVAL, panel.Size.Height + label.Height + 6);
+			panelPage.Controls.Add(panel);
+			panelPage.Controls.Add(label);
+			this.flowLayoutPictures.Controls.Add(panelPage);
 		}
 		public void initPicture()
 		{
@@ -272,17 +272,17 @@ namespace XJPowerPoint
 		}
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			int num = 0;
-			foreach (ImageInfo current in this.imgDatas.imgInfos)
+			int selectedCount = 0;
+			foreach (ImageInfo imageInfo in this.imgDatas.imgInfos)
 			{
-				if (current.isUpload)
+				if (imageInfo.isUpload)
 				{
-					num++;
-					// Stops at the first selected slide; num is only 0 or 1.
+					selectedCount++;
+					// Stops at the first selected slide; selectedCount is only 0 or 1.
 					break;
 				}
 			}
-			if (num == 0)
+			if (selectedCount == 0)
 			{
 				Utils.showMsgBoxRead("请选择想要上传/更新的图片！");
 				return;

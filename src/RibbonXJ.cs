@@ -1305,7 +1305,7 @@ namespace XJPowerPoint
             // btnSync
             // 
             this.btnSync.ControlSize = Microsoft.Office.Core.RibbonControlSize.RibbonControlSizeLarge;
-            this.btnSync.Image = global::XJPowerPoint.Properties.Resources._333; 
+            this.btnSync.Image = global::XJPowerPoint.Properties.Resources.sync; 
             this.btnSync.Label = "                               上传/更新";
             this.btnSync.Name = "btnSync";
             this.btnSync.ScreenTip = "上传/更新";

@@ -111,11 +111,11 @@ namespace XJPowerPoint.Properties
             }
         }
 
-        internal static System.Drawing.Bitmap _333
+        internal static System.Drawing.Bitmap sync
         {
             get
             {
-                object obj = ResourceManager.GetObject("333", resourceCulture);
+                object obj = ResourceManager.GetObject("sync", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
