@@ -11,6 +11,9 @@ namespace PowerPointHost
         [STAThread]
         static void Main(string[] args)
         {
+            // Under Mono a blocking web request on the UI thread (the add-in's XJApi.callApi) would
+            // finish through a continuation posted to this context, which that thread never runs.
+            WindowsFormsSynchronizationContext.AutoInstall = false;
             PowerPoint.Application app = new PowerPoint.Application();
             AddInHost host = new AddInHost(app);
             host.Load();
