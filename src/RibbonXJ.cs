@@ -365,8 +365,8 @@ namespace XJPowerPoint
             // The progress form closes before dealFinished runs, so a follow-up dialog such as the
             // QR form opens after it. needSaveLocal makes the next refreshRibbonBtn write the
             // course locally.
-            data.fp.closeForm();
             XJInfo.current().needSaveLocal = true;
+            data.fp.closeForm();
             if (data.dealFinished != null)
             {
                 data.dealFinished();

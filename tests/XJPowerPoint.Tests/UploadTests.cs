@@ -93,6 +93,9 @@ namespace XJPowerPoint.Tests
             Assert.True(Utils.isEmpty(pages[2].imageID));
             Assert.Equal(pages.Take(2).Select(p => p.imageID), serverImages(talkId));
             Assert.True(File.Exists(@"C:\Users\Public\Documents\temp_ppt\page_ppt0.png"));
+            // The slides hold the ids before anything saves the presentation, so the next action keeps them.
+            string key = "imageID" + XJInfo.current().loginInfo.member_id;
+            Assert.Equal(pages.Take(2).Select(p => p.imageID), new[] { pres.Slides[1].Tags[key], pres.Slides[2].Tags[key] });
 
             pres.Save();
             pres = f.Reopen(pres);
