@@ -34,7 +34,7 @@ namespace XJPowerPoint
             timer.Tick += delegate
             {
                 timer.Stop();
-                Close();
+                Dispose();
             };
             timer.Start();
         }
